@@ -10,6 +10,9 @@ public class ScreenShot : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		if (Input.GetKeyDown("k")) {
+			StartCoroutine(ScreenshotEncode());
+		}
 	}
 	
 	IEnumerator ScreenshotEncode()

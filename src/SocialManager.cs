@@ -108,7 +108,8 @@ public class SocialManager : MonoBehaviour {
 
 
             case SocialShareType.General : 
-                
+                string bodyG = "I got a score of " + gm.score + " on " + gm.AppName + ".  Beat that! https://play.google.com/store/apps/details?id=" + gm.AppBundleID;
+                AndroidShareIntent.Share("New " + gm.AppName + " Score", bodyG);
                 break;
 
 
@@ -133,7 +134,7 @@ public class SocialManager : MonoBehaviour {
                 break;
 
             case SocialShareType.Email : 
-                // Email, text and Twitter build the same message; change them together.
+                // General, email, text and Twitter build the same message; change them together.
                 string bodyE = "I got a score of " + gm.score + " on " + gm.AppName + ".  Beat that! https://play.google.com/store/apps/details?id=" + gm.AppBundleID;
                 Application.OpenURL( "mailto:?subject=New " + gm.AppName +" Score&body=" + bodyE );
                 break;

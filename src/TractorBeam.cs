@@ -35,7 +35,7 @@ public class TractorBeam : MonoBehaviour {
 
 
 
-	void OnSpawn () {
+	void OnSpawned () {
 
 		Debug.Log ("TractorBeam: OnSpawn");
 
