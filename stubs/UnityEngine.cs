@@ -358,8 +358,9 @@ namespace UnityEngine {
 					Send(b, "Start");
 				}
 				Call("FixedUpdate");
-				if (Camera.main != null) {
-					Vector2 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+				Camera camera = Camera.main;
+				if (camera != null) {
+					Vector2 pointer = camera.ScreenToWorldPoint(Input.mousePosition);
 					foreach (Collider2D c in Active<Collider2D>().Where(c => c.Cross(pointer, new Vector2(), 0) >= 0)) {
 						c.gameObject.SendMessage("OnMouseOver");
 					}
