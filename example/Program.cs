@@ -14,7 +14,7 @@ Input.held.Clear();
 
 Debug.Log("== Launch: a tap");
 Input.pressed.Add("Fire1");
-Engine.Step();
+Engine.Step(2);
 Rigidbody2D body = Scene.player.GetComponent<Rigidbody2D>();
 Debug.Log("Player velocity " + body.velocity + ", spin " + body.angularVelocity);
 

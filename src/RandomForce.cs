@@ -3,6 +3,7 @@ using UnityEngine;
 public class RandomForce : MonoBehaviour {
 
 	private Rigidbody2D body;
+	private bool pressed;
 	public float force = 1500F;
 	public float torque = 200F;
 	public float offset = 2000F;
@@ -16,12 +17,15 @@ public class RandomForce : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
+		// Input is read each frame; the press is applied at the next physics step.
+		if (Input.GetButtonDown("Fire1")) pressed = true;
 	}
 
 	void FixedUpdate()
 	{
-		if (Input.GetButtonDown("Fire1"))
+		if (pressed)
 		{
+			pressed = false;
 			// Each press pushes up by force, sideways by a random amount within plus or minus
 			// offset.
 			body.AddForce(new Vector2( Random.Range(-offset, offset),force) );

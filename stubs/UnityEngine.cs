@@ -350,14 +350,15 @@ namespace UnityEngine {
 			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 		}
 
-		public static void Step(int frames = 1) {
+		// Each frame runs fixedSteps physics steps; Unity runs none or several when frame and physics rates differ.
+		public static void Step(int frames = 1, int fixedSteps = 1) {
 			for (int n = 0; n < frames; n++) {
 				Time.time += Time.deltaTime;
 				foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.started)) {
 					b.started = true;
 					Send(b, "Start");
 				}
-				Call("FixedUpdate");
+				for (int f = 0; f < fixedSteps; f++) Call("FixedUpdate");
 				Camera camera = Camera.main;
 				if (camera != null) {
 					Vector2 pointer = camera.ScreenToWorldPoint(Input.mousePosition);

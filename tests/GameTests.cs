@@ -48,8 +48,9 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void TapLaunchesTheBodyUpWithRandomSideAndSpin() {
+	public void TapLaunchesTheBodyOnceUpWithRandomSideAndSpin() {
 		Input.pressed.Add("Fire1");
+		Engine.Step(1, 2);
 		Engine.Step();
 		Rigidbody2D body = Scene.player.GetComponent<Rigidbody2D>();
 		Assert.Equal(1500 * 0.02f, body.velocity.y, 3);
@@ -57,6 +58,10 @@ public class GameTests {
 		Assert.NotEqual(0, body.velocity.x);
 		Assert.InRange(body.angularVelocity, -200 * 0.02f, 200 * 0.02f);
 		Assert.NotEqual(0, body.angularVelocity);
+		Input.pressed.Add("Fire1");
+		Engine.Step(1, 0);
+		Engine.Step();
+		Assert.Equal(2 * 1500 * 0.02f, body.velocity.y, 3);
 	}
 
 	[Fact]
