@@ -8,7 +8,7 @@ public class InputMover : MonoBehaviour
 	void Start ()
 	{
 		// Needs an active object named "Player" at start.
-		player = GameObject.Find("Player").transform as Transform;
+		player = GameObject.Find("Player").transform;
 	}
 	
 	void OnMouseOver ()

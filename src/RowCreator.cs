@@ -113,7 +113,7 @@ public class RowCreator : MonoBehaviour {
 			// sliding.
 			float newC = Random.Range(minLeftPos, maxRightPos);
 
-			isLeftOfCurrent = newC < centerX ?  true : false;
+			isLeftOfCurrent = newC < centerX;
 
 			if (isLeftOfCurrent) {
 				lastWallLX = newC - gapWidth / 2;
@@ -175,7 +175,7 @@ public class RowCreator : MonoBehaviour {
 
 			// Rows are spawned at this object's position and then stacked downward one wall height
 			// apart.
-			Transform nWall = PoolManager.Pools[poolName].Spawn(wall, new Vector3(currentPos.x, currentPos.y, currentPos.z ), Quaternion.identity );
+			Transform nWall = PoolManager.Pools[poolName].Spawn(wall, currentPos, Quaternion.identity );
 			
 			MoveDown md = nWall.GetComponent<MoveDown>();
 			md.speed = speed; 

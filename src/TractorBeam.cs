@@ -19,12 +19,12 @@ public class TractorBeam : MonoBehaviour {
     void Update () {
 
        // The ray has no length limit; distance only sets the length of the debug ray.
-       RaycastHit2D hit = Physics2D.Raycast((Vector2) transform.position, -Vector2.up, Mathf.Infinity, layersToHit);
+       RaycastHit2D hit = Physics2D.Raycast(transform.position, -Vector2.up, Mathf.Infinity, layersToHit);
 
         // Only a collider named exactly Potato_Static is pulled, and its parent moves up at
         // tractionSpeed units per second.
         if ( hit.collider != null && hit.collider.name == "Potato_Static" ) {
-            Transform parent =  (Transform) hit.collider.transform.parent.transform;
+            Transform parent =  hit.collider.transform.parent.transform;
             parent.Translate(0, tractionSpeed * Time.deltaTime, 0);
         }
 	    // Debug visuals
