@@ -57,7 +57,7 @@ public class RowCreator : MonoBehaviour {
 		Bounds boundsWall = wallSpr.sprite.bounds;
 		wallHeight = boundsWall.size.y * wallSpr.transform.localScale.y;
 
-		SetInitiaiRows();
+		SetInitialRows();
 
 		// Example: a wall 2 high at speed 8 gives 0.25, then less an eighth gives 0.21875.
 		spawnFreq = wallHeight / speed;
@@ -145,11 +145,11 @@ public class RowCreator : MonoBehaviour {
 	void OnReset() {
 		
 		gm.KillSpawnPool(poolName);
-		SetInitiaiRows();
+		SetInitialRows();
 		
 	}
 
-	void SetInitiaiRows() {
+	void SetInitialRows() {
 
 		Vector3 currentPos =  transform.position;
 
